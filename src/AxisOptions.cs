@@ -1,0 +1,9 @@
+/// <summary>
+/// Which stick axes give input.
+/// </summary>
+public enum AxisOptions
+{
+	Both,
+	Horizontal,
+	Vertical
+}

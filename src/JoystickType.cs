@@ -1,0 +1,9 @@
+/// <summary>
+/// How the on-screen joystick is placed.
+/// </summary>
+public enum JoystickType
+{
+    Fixed,
+    Floating,
+    Dynamic
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// When the player is inside the trigger, spawns one obj at pointTf and then removes itself.
+/// </summary>
+public class TriggerTrap : MonoBehaviour
+{
+    public Transform pointTf;
+    public GameObject obj;
+    public bool isMove;
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    private void OnTriggerStay2D(Collider2D other)
+    {
+        if (other.tag.Equals("人物"))
+        {
+            var objClone = Instantiate(obj, pointTf.position, Quaternion.identity);
+            // The prefab in obj must have a Bullet component.
+            var bullet = objClone.GetComponent<Bullet>();
+            bullet.isMove = isMove;
+            // Destroying the trigger makes this fire only once, even though OnTriggerStay2D runs
+            // every physics step.
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Starts offset by width and height and slides back to its original position.
+/// </summary>
+public class UiAnimation : MonoBehaviour
+{
+    public float height;
+    public float width;
+
+    public float animationTime;
+    float timeSpeed;
+
+    private Vector3 defaultVector3;
+
+    void Start()
+    {
+        // animationTime must not be zero, or the speed becomes infinite.
+        timeSpeed = 1f / animationTime;
+        defaultVector3 = transform.position;
+        transform.position = new Vector2(transform.position.x + width, transform.position.y + height);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Moves at the larger offset per animationTime, so the slide takes about animationTime
+        // seconds.
+        float select = width > height ? width : height;
+        transform.position =
+            Vector2.MoveTowards(transform.position, defaultVector3, select * timeSpeed * Time.deltaTime);
+    }
+}
