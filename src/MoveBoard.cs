@@ -24,9 +24,8 @@ public class MoveBoard : MonoBehaviour
     void Update()
     {
         transform.position = Vector2.MoveTowards(transform.position, _point.position, speed * Time.deltaTime);
-        // Compares absolute x values, not the distance between them, so the turn test depends on
-        // which side of x = 0 the points lie.
-        if (Mathf.Abs(_point.position.x) - Mathf.Abs(transform.position.x) < 0.01)
+        // Turns once the board's x is within 0.01 of its target's x.
+        if (Mathf.Abs(_point.position.x - transform.position.x) < 0.01)
         {
             Flip();
         }
