@@ -314,8 +314,9 @@ public static class Program
         board.pointB = New("PointB", null, 6, 3).transform;
         board.speed = 2;
 
-        NewBody("SpeedTrap", 16, 1, true).AddComponent<SpriteRenderer>().enabled = false;
-        Find("SpeedTrap").AddComponent<SpeedTrap>();
+        var speedTrap = NewBody("SpeedTrap", 16, 1, true);
+        speedTrap.AddComponent<SpriteRenderer>().enabled = false;
+        speedTrap.AddComponent<SpeedTrap>();
         NewBody("Goal", 20, 1, true).tag = "终点";
         NewFps();
     }
