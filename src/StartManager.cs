@@ -69,10 +69,13 @@ public class StartManager : MonoBehaviour
     public void LoadScene(int i)
     {
         SceneManager.LoadScene(i);
-        // The scene index is saved before the new scene finishes loading, so a later Continue
-        // returns to it.
-        PlayerPrefs.SetInt("scene", i);
-        PlayerPrefs.Save();
+        // A level's index is saved before the new scene finishes loading, so a later Continue
+        // returns to it; reloading the menu (scene 0) keeps the saved level.
+        if (i != 0)
+        {
+            PlayerPrefs.SetInt("scene", i);
+            PlayerPrefs.Save();
+        }
     }
 
     /// <summary>

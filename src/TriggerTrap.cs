@@ -8,6 +8,7 @@ public class TriggerTrap : MonoBehaviour
     public Transform pointTf;
     public GameObject obj;
     public bool isMove;
+    private bool _fired;
     // Start is called before the first frame update
     void Start()
     {
@@ -20,14 +21,15 @@ public class TriggerTrap : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D other)
     {
-        if (other.tag.Equals("人物"))
+        if (!_fired && other.tag.Equals("人物"))
         {
+            _fired = true;
             var objClone = Instantiate(obj, pointTf.position, Quaternion.identity);
             // The prefab in obj must have a Bullet component.
             var bullet = objClone.GetComponent<Bullet>();
             bullet.isMove = isMove;
-            // Destroying the trigger makes this fire only once, even though OnTriggerStay2D runs
-            // every physics step.
+            // _fired makes this fire only once, even when OnTriggerStay2D runs again before the
+            // deferred Destroy removes the trigger.
             Destroy(gameObject);
         }
     }

@@ -25,9 +25,9 @@ public class UiAnimation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Moves at the larger offset per animationTime, so the slide takes about animationTime
-        // seconds.
-        float select = width > height ? width : height;
+        // Moves at the larger offset's size per animationTime, so the slide takes about
+        // animationTime seconds, whichever way the offsets point.
+        float select = Mathf.Abs(width) > Mathf.Abs(height) ? Mathf.Abs(width) : Mathf.Abs(height);
         transform.position =
             Vector2.MoveTowards(transform.position, defaultVector3, select * timeSpeed * Time.deltaTime);
     }

@@ -86,7 +86,8 @@ public class UiManager : MonoBehaviour
             ReStartGame();
         }
 
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Escape pauses only where the pause button shows, not on the game over or victory menu.
+        if (Input.GetKeyDown(KeyCode.Escape) && menuButton.activeSelf)
         {
             StopGame();
         }

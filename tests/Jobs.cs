@@ -83,8 +83,9 @@ public class Jobs
         Assert.Equal("通关进度:0/9", Text("Cleared"));
         Play("English SetLangEnglish");
         Assert.Equal("Trap Jump", Text("Title"));
-        Play("Chinese SetLangChinese");
         Level();
+        Play("key Escape", "MainMenu LoadScene 0", "Chinese SetLangChinese", "Continue ContinueGame");
+        Assert.Equal(1, Host.scene);
         Play("frames 120", "touch Goal");
         Assert.Equal(new[] { "游戏时间:001", "死亡次数:0", "游戏帧率:120", "通关时间:001秒" }, new[] { "GameTime", "Deaths", "Fps", "ClearTime" }.Select(Text));
     }
@@ -181,6 +182,7 @@ public class Jobs
         Assert.True(Shown("GameOverMenu"));
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt(UiManager.die));
+        Play("key Escape", "Continue ContinueGame");
         Assert.StartsWith("refused", Play("Revive RestPlayer"));
         Assert.True(Shown("GameOverMenu"));
     }
@@ -285,10 +287,14 @@ public class Jobs
     public void U2_UiAnimationSlidesBackToItsPlace()
     {
         Assert.Equal(new Vector3(4, 2, 0), Place("Progress").position);
+        var fromLeft = new GameObject("FromLeft").AddComponent<UiAnimation>();
+        fromLeft.width = -4;
+        fromLeft.animationTime = 0.5f;
         Play("frames 30");
         Assert.InRange(Place("Progress").position.x, 1, 3);
         Play("frames 40");
         Assert.Equal(new Vector3(0, 0, 0), Place("Progress").position);
+        Assert.Equal(new Vector3(0, 0, 0), fromLeft.transform.position);
     }
 
     [Fact]
