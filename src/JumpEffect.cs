@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
 
 public class JumpEffect : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using System.Timers;
 using UnityEngine;
 
 /// <summary>

@@ -38,18 +38,3 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { buildIndex = Host.scene };
     }
 }
-
-// A namespace with no type is not written into the assembly, so each holds one placeholder.
-namespace UnityEngine.EventSystems
-{
-    internal class Placeholder
-    {
-    }
-}
-
-namespace UnityEngine.Advertisements
-{
-    internal class Placeholder
-    {
-    }
-}
