@@ -28,7 +28,7 @@ public class FpsUi : MonoBehaviour
     {
         if (fpsNum > 50)
         {
-            fps.color = new Color(0, 0.51f, 1); ;
+            fps.color = new Color(0, 0.51f, 1);
         }
         else if (fpsNum > 40)
         {

@@ -35,7 +35,7 @@ public class MoveBoard : MonoBehaviour
         var aX = pointA.position.x;
         var bX = pointB.position.x;
         var tX = transform.position.x;
-        aX = System.Math.Abs(tX - aX);
+        aX = Mathf.Abs(tX - aX);
         bX = Mathf.Abs(tX - bX);
 
         // Targets whichever end point is farther from the current x, so reaching one end switches

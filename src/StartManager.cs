@@ -112,8 +112,7 @@ public class StartManager : MonoBehaviour
 
         var restText = Lang.GetLangText("通关进度:", "game record:");
 
-        var sprintf = restText + count + "/" + UiManager.count;
-        gameInfo.text = sprintf;
+        gameInfo.text = restText + count + "/" + UiManager.count;
         // Example: clear times of 12.4 and 30 seconds show as "042".
         gameTime.text = Lang.GetLangText("总计时间:", "total time:") + time.ToString("000");
         gameDie.text = Lang.GetLangText("死亡次数:", "mortality:") + PlayerPrefs.GetInt(UiManager.die).ToString("000");

@@ -16,8 +16,8 @@ public class SwitchPlayer : MonoBehaviour
         animator = GetComponent<Animator>();
         var playerIndex = StartManager.GetPlayerIndex();
         // The saved index must be a valid entry in players, or this throws.
-        var player = players[playerIndex].GetComponent<Animator>();
-        animator.runtimeAnimatorController = player.GetComponent<Animator>().runtimeAnimatorController;
+        var playerAnimator = players[playerIndex].GetComponent<Animator>();
+        animator.runtimeAnimatorController = playerAnimator.runtimeAnimatorController;
     }
 
     // Update is called once per frame
