@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of JOBS.md, played through the example host as a player would, each from empty settings.
+/// One test a job of the game, played through the example host as a player would, each from empty settings.
 /// </summary>
 public class Jobs
 {
@@ -24,7 +24,7 @@ public class Jobs
     private static Vector2 Velocity => Program.Find("Player").GetComponent<Rigidbody2D>().velocity;
 
     [Fact]
-    public void M1_ProgressPanelShowsTheSavedRecords()
+    public void ProgressPanelShowsTheSavedRecords()
     {
         PlayerPrefs.SetString(ChallengeInfo._key + 2, "012");
         PlayerPrefs.SetFloat(UiManager.gameTimeStr + 2, 12.4f);
@@ -38,7 +38,7 @@ public class Jobs
     }
 
     [Fact]
-    public void M2_ContinueOpensTheLevelSelectionThenTheLevelSavedByAnEarlierStart()
+    public void ContinueOpensTheLevelSelectionThenTheLevelSavedByAnEarlierStart()
     {
         Play("Continue ContinueGame");
         Assert.True(Shown("LevelSelect"));
@@ -49,7 +49,7 @@ public class Jobs
     }
 
     [Fact]
-    public void M3_QuitEndsTheGameInTheMenuAndInALevel()
+    public void QuitEndsTheGameInTheMenuAndInALevel()
     {
         Play("Quit QuitGame");
         Assert.True(Host.quit);
@@ -60,7 +60,7 @@ public class Jobs
     }
 
     [Fact]
-    public void M4_TheChosenCharacterGivesThePlayerItsAnimatorController()
+    public void TheChosenCharacterGivesThePlayerItsAnimatorController()
     {
         Play("Character2 SetPlayerIndex 2");
         Level();
@@ -68,14 +68,14 @@ public class Jobs
     }
 
     [Fact]
-    public void M5_CoinsAreAddedAndShown()
+    public void CoinsAreAddedAndShown()
     {
         Play("AddCoins UpdateGameMoney 5", "AddCoins UpdateGameMoney 2");
         Assert.Equal("game currency:007", Text("Coins"));
     }
 
     [Fact]
-    public void M6_TextsFollowTheSavedLanguageAndEnglishWhenNoneIsSaved()
+    public void TextsFollowTheSavedLanguageAndEnglishWhenNoneIsSaved()
     {
         Assert.Equal("Trap Jump", Text("Title"));
         Play("Chinese SetLangChinese");
@@ -93,7 +93,7 @@ public class Jobs
     [Theory]
     [InlineData(1, true)]
     [InlineData(2, false)]
-    public void M7_LayoutsZeroAndOneShowTheVirtualButtonsAndOthersTheFixedOnes(int layout, bool virtualButtons)
+    public void LayoutsZeroAndOneShowTheVirtualButtonsAndOthersTheFixedOnes(int layout, bool virtualButtons)
     {
         Play($"Layout RouletteSelect {layout}");
         Level();
@@ -102,7 +102,7 @@ public class Jobs
     }
 
     [Fact]
-    public void M8_TheTrailTakesTheSavedColourOrTheDefault()
+    public void TheTrailTakesTheSavedColourOrTheDefault()
     {
         var orange = new Color(1, 128 / 255f, 0);
         Assert.Equal(orange, Program.Find("Swatch1").GetComponent<Image>().color);
@@ -114,7 +114,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L1_TheHudShowsTimeAndDeathsAndStopsWhilePaused()
+    public void TheHudShowsTimeAndDeathsAndStopsWhilePaused()
     {
         PlayerPrefs.SetInt(UiManager.die, 3);
         Level();
@@ -126,7 +126,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L2_PauseFreezesTimeAndContinueRunsIt()
+    public void PauseFreezesTimeAndContinueRunsIt()
     {
         Level();
         Play("key Escape");
@@ -140,7 +140,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L3_RestartReloadsTheLevelAndSavesItToContinue()
+    public void RestartReloadsTheLevelAndSavesItToContinue()
     {
         Level();
         Play("touch Goal", "Next NextGame");
@@ -152,7 +152,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L4_MoveButtonsMoveThePlayerUntilReleased()
+    public void MoveButtonsMoveThePlayerUntilReleased()
     {
         Level();
         Play("Right MoveButtonInput 1", "frames 60");
@@ -164,7 +164,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L5_JumpWorksOnTheGroundOnly()
+    public void JumpWorksOnTheGroundOnly()
     {
         Level();
         Play("Jump ButtonJumpInput 1");
@@ -174,7 +174,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L6_ATrapKillsThePlayerAndNoCoinMeansNoRevive()
+    public void ATrapKillsThePlayerAndNoCoinMeansNoRevive()
     {
         Level();
         Assert.StartsWith("refused", Play("Revive RestPlayer"));
@@ -188,7 +188,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L7_ReviveSpendsACoinAndPutsThePlayerBackOncePerRun()
+    public void ReviveSpendsACoinAndPutsThePlayerBackOncePerRun()
     {
         Play("AddCoins UpdateGameMoney 2");
         Level();
@@ -202,7 +202,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L8_VictoryShowsAndSavesTheClearTimeAndTheMenuCountsTheLevel()
+    public void VictoryShowsAndSavesTheClearTimeAndTheMenuCountsTheLevel()
     {
         Level(9);
         Play("frames 240", "touch Goal");
@@ -216,7 +216,7 @@ public class Jobs
     }
 
     [Fact]
-    public void L9_NextLoadsTheFollowingLevelAndMainMenuRunsTimeAgain()
+    public void NextLoadsTheFollowingLevelAndMainMenuRunsTimeAgain()
     {
         Level();
         Play("touch Goal");
@@ -229,7 +229,7 @@ public class Jobs
     }
 
     [Fact]
-    public void O1_TheBoardGoesToBothPointsAndCarriesThePlayer()
+    public void TheBoardGoesToBothPointsAndCarriesThePlayer()
     {
         Level();
         Play("touch Ground", "touch MoveBoard", "frames 240");
@@ -242,7 +242,7 @@ public class Jobs
     }
 
     [Fact]
-    public void O2_MoveTrapSlidesItsObjectToThePoint()
+    public void MoveTrapSlidesItsObjectToThePoint()
     {
         Level();
         Play("touch MoveTrap", "frames 120");
@@ -250,7 +250,7 @@ public class Jobs
     }
 
     [Fact]
-    public void O3_TriggerTrapFiresOneMovingBulletThatKills()
+    public void TriggerTrapFiresOneMovingBulletThatKills()
     {
         Level();
         Play("touch TriggerTrap", "frames 60");
@@ -262,7 +262,7 @@ public class Jobs
     }
 
     [Fact]
-    public void O4_SpeedTrapShowsItsSpriteOnTouch()
+    public void SpeedTrapShowsItsSpriteOnTouch()
     {
         Level();
         var sprite = Program.Find("SpeedTrap").GetComponent<SpriteRenderer>();
@@ -275,7 +275,7 @@ public class Jobs
     [InlineData(60, 0, 0.51f, 1)]
     [InlineData(45, 1, 1, 0)]
     [InlineData(30, 1, 0, 0)]
-    public void U1_FpsShowsTheFrameRateColouredByRange(int rate, float r, float g, float b)
+    public void FpsShowsTheFrameRateColouredByRange(int rate, float r, float g, float b)
     {
         Application.targetFrameRate = rate;
         Play("frames 100");
@@ -284,7 +284,7 @@ public class Jobs
     }
 
     [Fact]
-    public void U2_UiAnimationSlidesBackToItsPlace()
+    public void UiAnimationSlidesBackToItsPlace()
     {
         Assert.Equal(new Vector3(4, 2, 0), Place("Progress").position);
         var fromLeft = new GameObject("FromLeft").AddComponent<UiAnimation>();
@@ -298,7 +298,7 @@ public class Jobs
     }
 
     [Fact]
-    public void U3_SceneAnimationHidesAndShowsItsObject()
+    public void SceneAnimationHidesAndShowsItsObject()
     {
         Play("SceneAnimation Stop");
         Assert.False(Shown("Banner"));
@@ -307,7 +307,7 @@ public class Jobs
     }
 
     [Fact]
-    public void U4_JumpEffectExitHidesItsPanel()
+    public void JumpEffectExitHidesItsPanel()
     {
         Play("JumpPanel Exit");
         Assert.False(Shown("JumpPanel"));
