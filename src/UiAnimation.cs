@@ -27,7 +27,7 @@ public class UiAnimation : MonoBehaviour
     {
         // Moves at the larger offset's size per animationTime, so the slide takes about
         // animationTime seconds, whichever way the offsets point.
-        float distance = Mathf.Abs(width) > Mathf.Abs(height) ? Mathf.Abs(width) : Mathf.Abs(height);
+        float distance = Mathf.Max(Mathf.Abs(width), Mathf.Abs(height));
         transform.position =
             Vector2.MoveTowards(transform.position, defaultVector3, distance * timeSpeed * Time.deltaTime);
     }
